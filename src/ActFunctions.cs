@@ -69,7 +69,7 @@ public static class ActFunctions
     /// actsArray always gets the same length as acts; entries that fail to convert stay null. With
     /// duplicate names the later act replaces the earlier one in the dictionary.
     /// </summary>
-    public static void ConvertObjects(Object[] acts, ref IAct[] actsArray, Dictionary<string, IAct> actDictionary = null)
+    public static void ConvertObjects(Object[] acts, out IAct[] actsArray, Dictionary<string, IAct> actDictionary = null)
     {
         int length = acts.Length;
         actsArray = new IAct[length];

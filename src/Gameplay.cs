@@ -81,7 +81,7 @@ public class Gameplay : MonoBehaviour, IAct {
 		// Taps are ignored until Play is called.
 		SetColliderEnabled (false);
 
-		ActFunctions.ConvertObjects (decor, ref actsArray, null);
+		ActFunctions.ConvertObjects (decor, out actsArray, null);
 
 		SceneController sceneController = GameObject.Find ("SceneController").GetComponent<SceneController> ();
 		sceneController.AddGameplay (this);

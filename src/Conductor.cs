@@ -1,0 +1,32 @@
+using UnityEngine;
+
+/// <summary>
+/// The music player. The pause button divides Volume by 3 on pause and multiplies it back on resume
+/// (once at scene start too); the music plays at Volume times the music volume setting.
+/// </summary>
+public class Conductor : MonoBehaviour
+{
+	public AudioClip music;
+	public float Volume = 1f / 3f;
+
+	AudioSource audioSource;
+
+	void Awake()
+	{
+		audioSource = gameObject.AddComponent<AudioSource>();
+		audioSource.clip = music;
+		audioSource.loop = true;
+		SetVolume();
+		audioSource.Play();
+	}
+
+	void Update()
+	{
+		SetVolume();
+	}
+
+	void SetVolume()
+	{
+		audioSource.volume = Volume * Game.GetVolumeMusic();
+	}
+}
