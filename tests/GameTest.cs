@@ -38,7 +38,7 @@ public abstract class GameTest : IDisposable
 
 	public void Dispose()
 	{
-		Assert.Empty(exceptions);
+		Assert.True(exceptions.Count == 0, string.Join("\n", exceptions));
 	}
 
 	/// <summary>
