@@ -201,6 +201,7 @@ namespace UnityEngine
 
 		internal static void Frame(float deltaTime)
 		{
+			DestroyDoomed();
 			Time.Advance(deltaTime);
 			Input.BeginFrame();
 			foreach (MonoBehaviour behaviour in Live())
@@ -233,6 +234,15 @@ namespace UnityEngine
 					Send(behaviour, "OnGUI");
 				}
 			}
+			DestroyDoomed();
+		}
+
+		/// <summary>
+		/// Destruction waits for the end of the frame; what was destroyed between frames (as in
+		/// Awake while a scene loads) is gone before the next frame's Start.
+		/// </summary>
+		static void DestroyDoomed()
+		{
 			foreach (Object obj in doomed.ToArray())
 			{
 				DestroyNow(obj);
