@@ -16,37 +16,15 @@ public class BossFightUI : MonoBehaviour
 	public Button[] actionButtons;
 	public Text[] actionTexts;
 
-	int fighter1HealthValue;
-	int fighter1MaxHealth;
-	int fighter2HealthValue;
-	int fighter2MaxHealth;
+	int[] health = new int[2];
+	int[] maxHealth = new int[2];
 
 	public void Fighter1SetName(string text) { fighter1Name.text = text; }
 	public void Fighter2SetName(string text) { fighter2Name.text = text; }
-
-	public void Fighter1SetMaxHealth(int value)
-	{
-		fighter1MaxHealth = value;
-		SetFill(fighter1Health, fighter1HealthValue, fighter1MaxHealth);
-	}
-
-	public void Fighter1SetHealth(int value)
-	{
-		fighter1HealthValue = value;
-		SetFill(fighter1Health, fighter1HealthValue, fighter1MaxHealth);
-	}
-
-	public void Fighter2SetMaxHealth(int value)
-	{
-		fighter2MaxHealth = value;
-		SetFill(fighter2Health, fighter2HealthValue, fighter2MaxHealth);
-	}
-
-	public void Fighter2SetHealth(int value)
-	{
-		fighter2HealthValue = value;
-		SetFill(fighter2Health, fighter2HealthValue, fighter2MaxHealth);
-	}
+	public void Fighter1SetMaxHealth(int value) { SetHealth(0, health[0], value); }
+	public void Fighter1SetHealth(int value) { SetHealth(0, value, maxHealth[0]); }
+	public void Fighter2SetMaxHealth(int value) { SetHealth(1, health[1], value); }
+	public void Fighter2SetHealth(int value) { SetHealth(1, value, maxHealth[1]); }
 
 	public void ShowButtons() { buttons.SetActive(true); }
 	public void HideButtons() { buttons.SetActive(false); }
@@ -62,8 +40,10 @@ public class BossFightUI : MonoBehaviour
 		actionButtons[index].interactable = interactable;
 	}
 
-	static void SetFill(Image bar, int health, int maxHealth)
+	void SetHealth(int fighter, int value, int max)
 	{
-		bar.fillAmount = (0 < maxHealth) ? (float)health / maxHealth : 0f;
+		health[fighter] = value;
+		maxHealth[fighter] = max;
+		(fighter == 0 ? fighter1Health : fighter2Health).fillAmount = (0 < max) ? (float)value / max : 0f;
 	}
 }

@@ -72,37 +72,15 @@ namespace UnityEngine
 
 	public class Renderer : Component
 	{
-		Material shared = new Material();
-		bool instanced;
-
 		public bool enabled = true;
 		public string sortingLayerName = "Default";
 		public int sortingOrder;
+		public Material material = new Material();
 
-		public Material sharedMaterial { get { return shared; } set { shared = value; instanced = false; } }
-
-		/// <summary>The renderer's own copy of its material, made on first use.</summary>
-		public Material material
-		{
-			get
-			{
-				if (!instanced)
-				{
-					shared = new Material(shared);
-					instanced = true;
-				}
-				return shared;
-			}
-			set
-			{
-				shared = value;
-				instanced = true;
-			}
-		}
-
+		/// <summary>A copy has its own material.</summary>
 		internal override void Cloned()
 		{
-			instanced = false;
+			material = new Material(material);
 		}
 	}
 
@@ -119,7 +97,7 @@ namespace UnityEngine
 
 	public class BoxCollider2D : Collider2D
 	{
-		public Vector2 size = Vector2.one;
+		public Vector2 size = new Vector2(1f, 1f);
 
 		public bool OverlapPoint(Vector2 point)
 		{
@@ -274,14 +252,13 @@ namespace UnityEngine
 	public class Sprite : Object
 	{
 		public Texture2D texture { get; private set; }
-		public Rect rect { get; private set; }
 		public Bounds bounds { get; private set; }
 
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit)
 		{
 			Vector3 size = new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit, 0f);
 			Vector3 center = new Vector3((0.5f - pivot.x) * size.x, (0.5f - pivot.y) * size.y, 0f);
-			return new Sprite { texture = texture, rect = rect, bounds = new Bounds(center, size) };
+			return new Sprite { texture = texture, bounds = new Bounds(center, size) };
 		}
 	}
 

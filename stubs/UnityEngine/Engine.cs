@@ -291,11 +291,7 @@ namespace UnityEngine
 
 		internal static Object Clone(Object original, Vector3? position, Quaternion? rotation)
 		{
-			GameObject source = original as GameObject;
-			if (ReferenceEquals(source, null))
-			{
-				return (Object)typeof(Object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(original, null);
-			}
+			GameObject source = (GameObject)original;
 			GameObject copy = CloneTree(source);
 			copy.name = source.name + "(Clone)";
 			copy.transform.position = position ?? source.transform.position;

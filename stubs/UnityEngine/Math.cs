@@ -16,7 +16,6 @@ namespace UnityEngine
 		}
 
 		public static Vector2 zero { get { return new Vector2(0f, 0f); } }
-		public static Vector2 one { get { return new Vector2(1f, 1f); } }
 
 		public float sqrMagnitude { get { return x * x + y * y; } }
 		public float magnitude { get { return (float)Math.Sqrt(sqrMagnitude); } }
@@ -154,7 +153,6 @@ namespace UnityEngine
 		}
 
 		public static Color white { get { return new Color(1f, 1f, 1f, 1f); } }
-		public static Color black { get { return new Color(0f, 0f, 0f, 1f); } }
 
 		public override string ToString() { return string.Format("RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a); }
 	}
@@ -173,8 +171,6 @@ namespace UnityEngine
 			this.width = width;
 			this.height = height;
 		}
-
-		public Vector2 size { get { return new Vector2(width, height); } }
 	}
 
 	public struct Bounds
@@ -187,8 +183,6 @@ namespace UnityEngine
 			this.center = center;
 			this.size = size;
 		}
-
-		public Vector3 extents { get { return size * 0.5f; } }
 	}
 
 	public static class Mathf

@@ -66,11 +66,6 @@ namespace UnityEngine
 		{
 			return base.GetHashCode();
 		}
-
-		public override string ToString()
-		{
-			return name;
-		}
 	}
 
 	public class ScriptableObject : Object

@@ -225,7 +225,7 @@ namespace UnityEngine
 	[Serializable]
 	public class GUIStyleState
 	{
-		public Color textColor = Color.black;
+		public Color textColor = new Color(0f, 0f, 0f);
 	}
 
 	[Serializable]
@@ -273,11 +273,8 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Field)]
 	public class HeaderAttribute : Attribute
 	{
-		public readonly string header;
-
 		public HeaderAttribute(string header)
 		{
-			this.header = header;
 		}
 	}
 
