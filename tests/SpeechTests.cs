@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class SpeechTests : GameTest
+public class SpeechTests : MonologTest
 {
 	Bubble bubble;
 	Button bubbleButton;
@@ -106,28 +106,10 @@ public class SpeechTests : GameTest
 		Assert.Equal(ClerkGame.GetText(2002), bubble.textLabel.text);
 	}
 
-	Monolog BuildMonolog()
-	{
-		Monolog monolog = null;
-		BuildLevel(() => {
-			monolog = Add<Monolog>("Monolog");
-			monolog.holder = new GameObject("Monolog Text");
-			monolog.textHolder = monolog.holder.AddComponent<Text>();
-			monolog.soundTap = new AudioClip { name = "tap" };
-		});
-		return monolog;
-	}
-
 	[Fact]
 	public void MonologShowsLinesCountingNewLineAsTapOnOldAndHidesOnShutUp()
 	{
-		Monolog monolog = null;
-		BuildLevel(() => {
-			monolog = Add<Monolog>("Monolog");
-			monolog.holder = new GameObject("Monolog Text");
-			monolog.textHolder = monolog.holder.AddComponent<Text>();
-			monolog.soundTap = new AudioClip { name = "tap" };
-		});
+		BuildMonologLevel(() => monolog.soundTap = new AudioClip { name = "tap" });
 		player.Play(Cutscene("Story", Line("Monolog", "Say", 2001), Line("Monolog", "Say", 2002),
 			Line("Monolog", "ShutUp"), Line("Monolog", "Say", 2003)));
 		Frames(1);
