@@ -315,8 +315,8 @@ public class Gameplay : MonoBehaviour, IAct {
 
 	bool isFeedbackOn = false;
 	/// <summary>
-	/// Only one feedback runs at a time. The NoFeedback case clears the flag straight away, so taps
-	/// do not leave it set.
+	/// Only one feedback runs at a time. The NoFeedback and Lightning cases clear the flag straight
+	/// away (DoHelp keeps one flash at a time), so taps do not leave it set.
 	/// </summary>
 	void OnTappedShow (object obj, System.EventArgs e) {
 		if (false == isFeedbackOn) {
@@ -327,9 +327,10 @@ public class Gameplay : MonoBehaviour, IAct {
 			switch (feedbackMode) {
 			case FeedbackMode.Lightning:
 				DoHelp ();
+				isFeedbackOn = false;
 				break;
 			case FeedbackMode.Scale:
-				StandardAnimations.DoScale (feedbackObjectCopy, null);
+				StandardAnimations.DoScale (feedbackObjectCopy, () => isFeedbackOn = false);
 				break;
 			case FeedbackMode.Vibration:
 				StartCoroutine (FeedbackVibration ());

@@ -43,15 +43,18 @@ public class GameplayTests : MonologTest
 	}
 
 	[Fact]
-	public void TapFeedbackScalesOrShakesOnlyWhileInProcessAndComesBack()
+	public void TapFeedbackScalesShakesOrFlashesOnlyWhileInProcessAndAnswersEachLaterTap()
 	{
-		Gameplay drum = null, bell = null;
+		Gameplay drum = null, bell = null, lamp = null;
 		BuildLevel(() => {
+			Add<SpriteRenderer>("TouchHelper");
 			drum = AddBoxed("Drum");
 			drum.feedbackMode = Gameplay.FeedbackMode.Scale;
 			bell = AddBoxed("Bell");
 			bell.feedbackMode = Gameplay.FeedbackMode.Vibration;
 			bell.transform.position = new Vector3(1f, 2f, 3f);
+			lamp = AddBoxed("Lamp");
+			lamp.feedbackMode = Gameplay.FeedbackMode.Lightning;
 		});
 		drum.GetComponent<TouchScript.Gestures.TapGesture>().Tap();
 		Frames(2);
@@ -59,14 +62,21 @@ public class GameplayTests : MonologTest
 
 		drum.Play(null, null);
 		bell.Play(null, null);
-		drum.GetComponent<TouchScript.Gestures.TapGesture>().Tap();
-		bell.GetComponent<TouchScript.Gestures.TapGesture>().Tap();
-		Frames(3);
-		Assert.True(drum.transform.localScale.x > 1f);
-		Assert.NotEqual(new Vector3(1f, 2f, 3f), bell.transform.position);
-		Frames(20);
-		Assert.Equal(Vector3.one, drum.transform.localScale);
-		Assert.Equal(new Vector3(1f, 2f, 3f), bell.transform.position);
+		lamp.Play(null, null);
+		for (int tap = 0; tap < 2; tap++)
+		{
+			drum.GetComponent<TouchScript.Gestures.TapGesture>().Tap();
+			bell.GetComponent<TouchScript.Gestures.TapGesture>().Tap();
+			lamp.GetComponent<TouchScript.Gestures.TapGesture>().Tap();
+			Frames(3);
+			Assert.True(drum.transform.localScale.x > 1f);
+			Assert.NotEqual(new Vector3(1f, 2f, 3f), bell.transform.position);
+			Assert.Single(lamp.GetComponentsInChildren<SpriteRenderer>());
+			Frames(70);
+			Assert.Equal(Vector3.one, drum.transform.localScale);
+			Assert.Equal(new Vector3(1f, 2f, 3f), bell.transform.position);
+			Assert.Empty(lamp.GetComponentsInChildren<SpriteRenderer>());
+		}
 	}
 
 	[Fact]
