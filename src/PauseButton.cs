@@ -89,12 +89,13 @@ public class PauseButton : MonoBehaviour {
 	CustomCursor.CursorState cursorState;
 	/// <summary>
 	/// Pausing saves the collider, goal block and cursor state. Resuming reapplies them after
-	/// SetEnabledGameplay, because that call overwrites the goal block and cursor.
+	/// SetEnabledGameplay, because that call overwrites the fullscreen state (goal block and help
+	/// button) and cursor.
 	/// </summary>
 	void SetEnabledGameplayPause(bool value) {
 		if (value) {
 			SetEnabledGameplay (!pauseColliderEnabled);
-			goal.SetBlock (goalBlock);
+			SetFullscreenGameplay (goalBlock);
 			CustomCursor.SetState (cursorState);
 		} else {
 			pauseColliderEnabled = (false == IsEnabledGameplay);

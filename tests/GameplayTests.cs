@@ -154,6 +154,11 @@ public class GameplayTests : MonologTest
 		Assert.Equal(1f, Time.timeScale);
 		Assert.Equal(0.5f, music.volume, 3);
 		Assert.True(!goal.IsBlock() && helpButton.interactable && pauseButton.IsEnabledGameplay);
+
+		pauseButton.SetFullscreenGameplay(true);
+		pauseButton.OnClicked();
+		pauseButton.OnClicked();
+		Assert.True(goal.IsBlock() && !helpButton.interactable && pauseButton.IsEnabledGameplay);
 	}
 
 	[Fact]
