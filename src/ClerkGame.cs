@@ -22,6 +22,7 @@ public class ClerkGame : MonoBehaviour
     public static bool SetLanguage(string language)
     {
         // Always returns true; nothing is reloaded if the language is already current.
+        LoadSavedLanguage();
         if (currentLanguage != language)
         {
             LoadLanguage(language);
@@ -38,12 +39,7 @@ public class ClerkGame : MonoBehaviour
 
     public static string GetText(int ID)
     {
-        // First lookup loads the language stored by Game, overriding the default "ru".
-        if (Localization.Count == 0)
-        {
-            currentLanguage = Game.GetLanguage();
-            LoadLanguage(currentLanguage);
-        }
+        LoadSavedLanguage();
         if (Localization.ContainsKey(ID))
         {
             string text = Localization[ID];
@@ -53,6 +49,15 @@ public class ClerkGame : MonoBehaviour
             }
         }
         return "## NOT FOUND ##";
+    }
+
+    // Until a language is loaded, the one stored by Game is loaded first.
+    static void LoadSavedLanguage()
+    {
+        if (Localization.Count == 0)
+        {
+            LoadLanguage(Game.GetLanguage());
+        }
     }
 
     public static void LoadLanguage(string language)
@@ -65,11 +70,13 @@ public class ClerkGame : MonoBehaviour
 
     public static string GetCurrentLanguage()
     {
+        LoadSavedLanguage();
         return currentLanguage;
     }
 
     public static string GetNextLanguage()
     {
+        LoadSavedLanguage();
         for (int i = 0, imax = languages.Length; i < imax; i++)
         {
             if (languages[i] == currentLanguage)

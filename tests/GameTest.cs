@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using TouchScript.Gestures;
@@ -88,5 +89,17 @@ public abstract class GameTest : IDisposable
 	protected static CutsceneDesc.Stage Stage(string tag, string act, CutsceneDesc.StageIteration iteration = CutsceneDesc.StageIteration.DontWait)
 	{
 		return new CutsceneDesc.Stage { Tag = tag, Act = act, Iteration = iteration };
+	}
+
+	/// <summary>
+	/// A new start of the game with this language saved: the clerk's statics are as they start,
+	/// nothing loaded and "ru" in place.
+	/// </summary>
+	protected static void StartGameWithSavedLanguage(string language)
+	{
+		Game.SetLanguage(language);
+		BindingFlags statics = BindingFlags.NonPublic | BindingFlags.Static;
+		typeof(ClerkGame).GetField("Localization", statics).SetValue(null, new Dictionary<int, string>());
+		typeof(ClerkGame).GetField("currentLanguage", statics).SetValue(null, "ru");
 	}
 }

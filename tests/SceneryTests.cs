@@ -77,6 +77,7 @@ public class SceneryTests : GameTest
 	[Fact]
 	public void IntroFadesInTypesTextTurnsPagesThenLoadsNextScene()
 	{
+		StartGameWithSavedLanguage("en");
 		SpriteRenderer picture = BuildIntro();
 		Frames(3, 0.5f);
 		Assert.Same(pages[0], picture.sprite);

@@ -23,6 +23,7 @@ public class ServicesTests : GameTest
 		var texts = new List<string>();
 		var saved = new List<string>();
 		Action changed = () => texts.Add(ClerkGame.GetText(1003));
+		StartGameWithSavedLanguage("en");
 		ClerkGame.LanguageChanged += changed;
 		try
 		{
