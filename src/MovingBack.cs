@@ -171,13 +171,17 @@ public class MovingBack : MonoBehaviour
 						back.localPosition = new Vector3 (x_i, back.localPosition.y, back.localPosition.z);
 					} else {
 						switch (state) {
+						case State.FinishRight:
 						case State.FinishLeftBegin:
-							left.SetActive (true);
+							// The first tile to cross is replaced by the finishing piece, and the
+							// tiles that cross after it are removed as on the left.
+							GameObject edge = (state == State.FinishRight) ? right : left;
+							edge.SetActive (true);
 							// Subtracting 2c wraps a tile by the whole strip: with xMax 3, a tile
 							// at 3.1 moving right jumps to -2.9.
-							left.transform.localPosition = new Vector3 (x_i - 2 * c, back.localPosition.y, back.localPosition.z);
+							edge.transform.localPosition = new Vector3 (x_i - 2 * c, back.localPosition.y, back.localPosition.z);
 							GameObject.Destroy (backs [i]);
-							backs [i] = left;
+							backs [i] = edge;
 							state = State.FinishLeftEnd;
 							break;
 						case State.FinishLeftEnd:
@@ -191,8 +195,6 @@ public class MovingBack : MonoBehaviour
 							if (count == 1) {
 								isMove = false;
 							}
-							break;
-						case State.FinishRight:
 							break;
 						default:
 							// this.count is the field, not the loop's local count. The edge piece

@@ -173,6 +173,19 @@ public class SceneryTests : GameTest
 	}
 
 	[Fact]
+	public void FinishRightBringsRightPieceInThenRemovesTilesUntilStop()
+	{
+		PlayBack(-1f, "StartCenter", "FinishRight");
+		Frames(2, 0.5f);
+		Assert.Equal(new[] { 3f, -1f, 1f }, Xs());
+		Frames(11, 0.5f);
+		Assert.True(back.isMove);
+		Frames(1, 0.5f);
+		Assert.False(back.isMove);
+		Assert.Empty(Xs());
+	}
+
+	[Fact]
 	public void MovingObjectRunsToFinishThenBackToStart()
 	{
 		MovingObject cart = null;
