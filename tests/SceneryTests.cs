@@ -159,25 +159,14 @@ public class SceneryTests : GameTest
 		Assert.Equal(new[] { 0f, 3f, -1f, 1f }, Xs());
 	}
 
-	[Fact]
-	public void FinishLeftBringsLeftPieceInThenRemovesTilesUntilStop()
+	[Theory]
+	[InlineData(1f, "FinishLeft", -3f)]
+	[InlineData(-1f, "FinishRight", 3f)]
+	public void FinishBringsEdgePieceInThenRemovesTilesUntilStop(float speed, string finish, float edgeX)
 	{
-		PlayBack(1f, "StartCenter", "FinishLeft");
+		PlayBack(speed, "StartCenter", finish);
 		Frames(2, 0.5f);
-		Assert.Equal(new[] { -3f, -1f, 1f }, Xs());
-		Frames(11, 0.5f);
-		Assert.True(back.isMove);
-		Frames(1, 0.5f);
-		Assert.False(back.isMove);
-		Assert.Empty(Xs());
-	}
-
-	[Fact]
-	public void FinishRightBringsRightPieceInThenRemovesTilesUntilStop()
-	{
-		PlayBack(-1f, "StartCenter", "FinishRight");
-		Frames(2, 0.5f);
-		Assert.Equal(new[] { 3f, -1f, 1f }, Xs());
+		Assert.Equal(new[] { edgeX, -1f, 1f }, Xs());
 		Frames(11, 0.5f);
 		Assert.True(back.isMove);
 		Frames(1, 0.5f);
