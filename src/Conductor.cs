@@ -1,13 +1,13 @@
 using UnityEngine;
 
 /// <summary>
-/// The music player. The pause button divides Volume by 3 on pause and multiplies it back on resume
-/// (once at scene start too); the music plays at Volume times the music volume setting.
+/// The music player. The pause button divides Volume by 3 on pause and multiplies it back on
+/// resume; the music plays at Volume times the music volume setting.
 /// </summary>
 public class Conductor : MonoBehaviour
 {
 	public AudioClip music;
-	public float Volume = 1f / 3f;
+	public float Volume = 1f;
 
 	AudioSource audioSource;
 

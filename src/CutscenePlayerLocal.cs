@@ -42,6 +42,8 @@ public class CutscenePlayerLocal : MonoBehaviour
         this.isFastForward = fastForward;
         this.cutscene = cutscene;
         stageIndex = 0;
+        iteration = CutsceneDesc.StageIteration.DontWait;
+        waitForTags.Clear();
         pauseButton = GameObject.Find("Pause Button").GetComponent<PauseButton>();
         if (isGlobal)
         {
@@ -140,9 +142,11 @@ public class CutscenePlayerLocal : MonoBehaviour
 
 				// Objects
 				var obj = GameObject.Find(stage.Tag);
-				// A missing object is only logged; the SendMessage call below still runs on it.
-				if (null == obj)
+				// A missing object is logged and its stage skipped, wait included.
+				if (null == obj) {
 					Debug.LogError(string.Format("Object '{0}' not found", stage.Tag));
+					continue;
+				}
                 obj.SendMessage(stage.Act, new EventArgs(stage, isFastForward));
 
 			} else {

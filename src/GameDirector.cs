@@ -53,6 +53,10 @@ public class GameDirector : Gameplay
                 actsArray[index].Play(name, "ActComplete", fastForward);
 				playing = false;
 			}
+			// The last act completed during its own Play: the director repeats or completes.
+			if (playNext) {
+				PlayAct(currentActIndex);
+			}
         }
         else if (isRepeated)
         {

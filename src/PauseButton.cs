@@ -19,9 +19,10 @@ public class PauseButton : MonoBehaviour {
 		}
 
 		this.conductor = GameObject.Find ("Conductor").GetComponent<Conductor> ();
-		// Starting with onPause set means this call takes the resume branch, so the scene starts
-		// unpaused and the conductor volume is multiplied by 3 here.
+		// It starts paused, the volume divided as a pause divides it, so this call takes the resume
+		// branch and the scene starts unpaused at the conductor's own volume.
 		this.onPause = true;
+		this.conductor.Volume /= 3f;
 
 		OnClicked ();
 	}

@@ -85,8 +85,13 @@ public class CutsceneTests : MonologTest
 		BuildMonologLevel(() => sceneController.gameObject.AddComponent<SteamScript>());
 		CutsceneDesc.Stage achieve = Stage("Game", "Achieve", CutsceneDesc.StageIteration.WaitForTap);
 		achieve.String = "1";
-		player.Play(Cutscene("Skipped", Say(2001, CutsceneDesc.StageIteration.WaitForTap), achieve,
-			Stage("Monolog", "ShutUp", CutsceneDesc.StageIteration.WaitForSec)), true);
+		// Skipped over a cutscene still waiting on its timer; an object not in the scene is passed by.
+		player.Play(Cutscene("Waiting", Say(2002, CutsceneDesc.StageIteration.WaitForSec, 10f)));
+		Frames(1);
+		Assert.True(System.Threading.Tasks.Task.Run(() => player.Play(Cutscene("Skipped", Stage("Nobody", "Say"),
+			Say(2001, CutsceneDesc.StageIteration.WaitForTap), achieve,
+			Stage("Monolog", "ShutUp", CutsceneDesc.StageIteration.WaitForSec)), true)).Wait(5000));
+		Assert.Contains("Object 'Nobody' not found", log);
 		Assert.False(player.IsPlaying);
 		Assert.Equal(ClerkGame.GetText(2001), monolog.textHolder.text);
 		Assert.False(monolog.holder.activeSelf);

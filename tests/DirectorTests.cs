@@ -12,8 +12,12 @@ public class DirectorTests : MonologTest
 			Dialog dialog = Add<Dialog>("Dialog");
 			dialog.dialog = Cutscene("Talk", Say(2002, CutsceneDesc.StageIteration.WaitForTap));
 			lever = Add<Gameplay>("Lever");
+			// A fork with no way set ends during its own Play.
+			ForkGameDirector fork = Add<ForkGameDirector>("Fork");
+			fork.actWays = new Object[0];
+			fork.nextActWay = -1;
 			director = Add<GameDirector>("Director");
-			director.acts = new Object[] { Cutscene("Intro", Say(2001, CutsceneDesc.StageIteration.WaitForTap)), dialog.gameObject, lever.gameObject };
+			director.acts = new Object[] { Cutscene("Intro", Say(2001, CutsceneDesc.StageIteration.WaitForTap)), dialog.gameObject, lever.gameObject, fork.gameObject };
 			director.skipCount = 1;
 			sceneController.gameDirector = director;
 		});

@@ -135,16 +135,16 @@ public class GameplayTests : MonologTest
 	[Fact]
 	public void PauseStopsTimeQuietensMusicBlocksGoalAndResumeRestoresAll()
 	{
-		BuildLevel(() => { });
+		BuildLevel(() => conductor.Volume = 0.6f);
 		Frames(1);
 		AudioSource music = conductor.GetComponent<AudioSource>();
-		Assert.Equal(0.5f, music.volume, 3);
+		Assert.Equal(0.3f, music.volume, 3);
 
 		pauseButton.OnClicked();
 		Frames(1);
 		Assert.True(pauseButton.pauseCurtain.enabled);
 		Assert.Equal(0f, Time.timeScale);
-		Assert.Equal(0.5f / 3f, music.volume, 3);
+		Assert.Equal(0.1f, music.volume, 3);
 		Assert.True(goal.IsBlock() && !helpButton.interactable);
 		Assert.Equal(CustomCursor.CursorState.Usual, CustomCursor.GetState());
 
@@ -152,7 +152,7 @@ public class GameplayTests : MonologTest
 		Frames(1);
 		Assert.False(pauseButton.pauseCurtain.enabled);
 		Assert.Equal(1f, Time.timeScale);
-		Assert.Equal(0.5f, music.volume, 3);
+		Assert.Equal(0.3f, music.volume, 3);
 		Assert.True(!goal.IsBlock() && helpButton.interactable && pauseButton.IsEnabledGameplay);
 
 		pauseButton.SetFullscreenGameplay(true);
