@@ -198,9 +198,9 @@ public class BossFight1 : MonoBehaviour, IAct
         {
             if (!FesteShield)
             {
-                // The int overload of Random.Range excludes the maximum, so this yields 1 or 2
-                // damage, not 1-3. RoundToInt has no effect on an int.
-                ChangeHealth = -Mathf.RoundToInt(Random.Range(1, 3));
+                // The int overload of Random.Range excludes the maximum, so this yields 1-3
+                // damage. RoundToInt has no effect on an int.
+                ChangeHealth = -Mathf.RoundToInt(Random.Range(1, 4));
 
                 labelString = ChangeHealth.ToString();
                 label_x = -1f;

@@ -100,6 +100,7 @@ public class BossFight2 : MonoBehaviour, IAct
 		bossFightUI.gameObject.SetActive(true);
 		
 		PlayerTurn = true;
+		LazyShield = false;
 		
 		FesteHealth = 10;
 		bossFightUI.Fighter1SetName(ClerkGame.GetText(1001));

@@ -133,7 +133,7 @@ public class Bubble : MonoBehaviour
     {
         prefubAnimation.transform.position = Camera.main.ScreenToWorldPoint(transform.position);
         float scaleFactor = 0.015f * Camera.main.orthographicSize / 7.65f;
-        prefubAnimation.transform.localScale = new Vector3(scaleFactor * transform.localScale.x, scaleFactor * transform.localScale.y, transform.localScale.z);
+        prefubAnimation.transform.localScale = new Vector3(scaleFactor * Mathf.Sign(transform.localScale.x), scaleFactor * Mathf.Sign(transform.localScale.y), Mathf.Sign(transform.localScale.z));
     }
     
 	private void setEnabled(bool value)
@@ -174,7 +174,8 @@ public class Bubble : MonoBehaviour
 		
 		GAFMovieClip mc = prefubAnimation.GetComponentInChildren<GAFMovieClip>();
 		mc.gotoAndPlay(0);
-		// Adds a new handler on every click; the handler does nothing.
+		// Removed first so clicks do not stack handlers; the handler does nothing.
+		mc.on_stop_play -= AnimationEnd;
 		mc.on_stop_play += AnimationEnd;
 		StartCoroutine(AnimationEnd());
 	}

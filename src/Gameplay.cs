@@ -302,6 +302,8 @@ public class Gameplay : MonoBehaviour, IAct {
 	protected void OnEnable () {
 		TapGesture tapGesture = this.GetComponent<TapGesture> ();
 		if (tapGesture != null) {
+			// Removed first, as Awake may have added it, so each tap is handled once.
+			tapGesture.Tapped -= OnTappedShow;
 			tapGesture.Tapped += OnTappedShow;
 		}
 	}

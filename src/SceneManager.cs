@@ -8,6 +8,8 @@ public class SceneManager : MonoBehaviour {
 	#region Prefabs
 	public GameObject frameReceiver;
 	#endregion
+	// The frame captured for the last load, freed when the next one replaces it.
+	Sprite loadingSprite;
 	
 	public void LoadScene(int index, int act = -1) {
 		SetLoadingScreen();
@@ -61,7 +63,11 @@ public class SceneManager : MonoBehaviour {
 			imageComponent.enabled = true;
 			// White leaves the captured frame untinted.
 			imageComponent.color = Color.white;
-			imageComponent.sprite = Sprite.Create(image, new Rect(0, 0, width, height), new Vector2(0.5f, 0.5f), 40.0f);
+			if(loadingSprite != null) {
+				Destroy(loadingSprite.texture);
+				Destroy(loadingSprite);
+			}
+			imageComponent.sprite = loadingSprite = Sprite.Create(image, new Rect(0, 0, width, height), new Vector2(0.5f, 0.5f), 40.0f);
 		}
 	}
 	public void HideLoadingScreen(bool immediately = false) {

@@ -21,6 +21,7 @@ public class SceneScroll : MonoBehaviour
 		// re-enabled.
 		if(isEnabled)
 		{
+			GetComponent<SimplePanGesture>().Panned -= pannedHandler;
 			GetComponent<SimplePanGesture>().Panned += pannedHandler;
 
 			BoxCollider2D picBoxCamera = GameObject.Find("Main Camera").GetComponent<BoxCollider2D>();

@@ -80,6 +80,7 @@ public class BossFightTests : GameTest
 	public void FesteAgainstMadlenLosesIntoTheForksLoseWay()
 	{
 		BossFight1 fight = Fight<BossFight1>();
+		Random.InitState(2);
 		fork.Play(null, null);
 		Assert.Equal("Feste", hud.fighter1Name.text);
 		Assert.Equal("Madlen", hud.fighter2Name.text);
@@ -91,10 +92,11 @@ public class BossFightTests : GameTest
 		Bars(1, 0.9);
 		Frames(2);
 		Assert.True(hud.buttons.activeSelf);
-		Assert.InRange(hud.fighter1Health.fillAmount, 0.8f, 0.9f);
+		// Madlen's throw takes 1-3; this roll is 3.
+		Bars(0.7, 0.9);
 		Assert.Equal(new[] { "Ignore", "Cat eyes (-2)", "Hysteria (-1..5)", "Sleep (in 1 turns) (off)" }, Buttons());
 
-		// Throw, prepare, scream, heal, throw, prepare, scream: Feste falls in round 7 whatever the rolls.
+		// Throw, prepare, scream, heal, throw, prepare, scream: Feste falls in round 7.
 		Round(2, 2, 2, 2, 2);
 		Assert.True(fight.gameObject.activeSelf);
 		Round(2);
@@ -120,7 +122,7 @@ public class BossFightTests : GameTest
 		Frames(1);
 		Assert.Equal("Sleep (+5)", Buttons()[3]);
 
-		// 8 or 9 health + 5 is capped at 10; the prepared scream then takes 4.
+		// 7 to 9 health + 5 is capped at 10; the prepared scream then takes 4.
 		hud.actionButtons[3].Click();
 		Bars(1, 0.8);
 		Frames(2);
