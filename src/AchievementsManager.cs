@@ -70,11 +70,11 @@ public static class AchievementsManager
             }
             else
             {
-                bool res = Steamworks.SteamUserStats.SetAchievement(achievementName);
+                Steamworks.SteamUserStats.SetAchievement(achievementName);
             }
             // StoreStats runs even when the name was empty, sending any earlier pending changes;
             // the results of both calls are ignored.
-            bool stats = Steamworks.SteamUserStats.StoreStats();
+            Steamworks.SteamUserStats.StoreStats();
         }
         else
         {

@@ -199,8 +199,8 @@ public class BossFight1 : MonoBehaviour, IAct
             if (!FesteShield)
             {
                 // The int overload of Random.Range excludes the maximum, so this yields 1-3
-                // damage. RoundToInt has no effect on an int.
-                ChangeHealth = -Mathf.RoundToInt(Random.Range(1, 4));
+                // damage.
+                ChangeHealth = -Random.Range(1, 4);
 
                 labelString = ChangeHealth.ToString();
                 label_x = -1f;
@@ -280,7 +280,7 @@ public class BossFight1 : MonoBehaviour, IAct
                 {
 
                     // Random.Range(1, 6) on ints gives 1-5 damage.
-                    ChangeHealth = -Mathf.RoundToInt(Random.Range(1, 6));
+                    ChangeHealth = -Random.Range(1, 6);
 
                     labelString = ChangeHealth.ToString();
                     label_x = 1f;

@@ -193,7 +193,7 @@ public class BossFight2 : MonoBehaviour, IAct
 			LazyHyseriaCooldown = 3;
 			// Random.Range with ints excludes the upper bound, so the base roll is 1 to 4; with
 			// LazyEnlarge 2 the change is -3 to -6.
-			ChangeHealth = -Mathf.RoundToInt(Random.Range(1, 5)) - LazyEnlarge;
+			ChangeHealth = -Random.Range(1, 5) - LazyEnlarge;
 			FesteHealth += ChangeHealth;
 			LabelFesteString = string.Format("{0}{1}", (0 <= ChangeHealth) ? "+" : "-", Mathf.Abs(ChangeHealth));
 		}

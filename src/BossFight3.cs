@@ -257,7 +257,7 @@ public class BossFight3 : MonoBehaviour, IAct
         if (LynRyneAction)
         {
             // Int Random.Range excludes 4, so the damage is 1-3.
-            ChangeHealth = -Mathf.RoundToInt(Random.Range(1, 4));
+            ChangeHealth = -Random.Range(1, 4);
 
 
             labelString = ChangeHealth.ToString();
@@ -390,7 +390,7 @@ public class BossFight3 : MonoBehaviour, IAct
                 {
                     // Int range gives a heal of 3-5, clamped to Madlen's current maximum, which
                     // may have been reduced by steals.
-                    ChangeHealth = UnityEngine.Mathf.RoundToInt(Random.Range(3, 6));
+                    ChangeHealth = Random.Range(3, 6);
                     labelString = ChangeHealth.ToString();
                     label_x = -1f;
                     MadlenHealth += ChangeHealth;

@@ -27,15 +27,14 @@ public class FPSLabel : MonoBehaviour
 		rect = new Rect(0, 0, w, h * 2 / 100);
 		style.alignment = TextAnchor.UpperLeft;
 		style.fontSize = h * 4 / 100;
-		style.normal.textColor = new UnityEngine.Color (0.0f, 1.0f, 0.0f, 1.0f);
+		style.normal.textColor = new Color (0.0f, 1.0f, 0.0f, 1.0f);
 	}
 
 	private IEnumerator FPS() 
 	{
 		for(;;)
 		{
-			float time;
-			time = Time.realtimeSinceStartup;
+			float time = Time.realtimeSinceStartup;
 			int lastFrameCount = Time.frameCount;
 			//Wait for approx sample frequency
             yield return new WaitForSeconds(frequency);

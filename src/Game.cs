@@ -94,9 +94,8 @@ public static class Game
 
 	public static void SetOpenedScene(int value)
 	{
-		int temp = GetOpenedScene();
 		// if max opened scene index
-		if (temp < value) {
+		if (GetOpenedScene() < value) {
 			GetSavedGame().OpenedScene = value;
 		}
 	}

@@ -49,7 +49,7 @@ public class GameCamera : MonoBehaviour
 		// (1.78) falls above both.
 		const float error = 0.1f;
 
-		if (myCamera.aspect < 1.3333334f + error) 
+		if (myCamera.aspect < 4f / 3f + error) 
 			mode = AspectMode.Mode4x3;
 		else if (myCamera.aspect <= 1.6f + error)
 			mode = AspectMode.Mode16x10;

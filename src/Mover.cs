@@ -71,7 +71,7 @@ public class Mover : Swipe {
 	public override bool SwipeInProcess (Vector2 delta) {
 		if (delta.x != 0f || delta.y != 0f) {
 			// Only the part of the drag along the start→target direction moves the object.
-			Vector3 proj = Vector3.Project(((Vector3)delta), vector);
+			Vector3 proj = Vector3.Project(delta, vector);
 
 			// With onlyForward set, drags whose projection points away from the target (angle ≥
 			// 90°) are ignored.

@@ -3,7 +3,7 @@ using UnityEngine;
 //-------------------------
 public class NecessaryGameplay : Gameplay {
 	[Header("Necessary Gameplay")]
-	public global::Gameplay[] actions;
+	public Gameplay[] actions;
 
 	public override void onPlay () {
 		base.onPlay ();
