@@ -529,8 +529,8 @@ public class BossFight2 : MonoBehaviour, IAct
 		gameObject.SetActive(false);
 
 		if (!string.IsNullOrEmpty(callbackObject) && !string.IsNullOrEmpty(callbackFunction)) {
-			var cltDirector = GameObject.Find(callbackObject);
-			cltDirector.SendMessage(callbackFunction);
+			var go = GameObject.Find(callbackObject);
+			go.SendMessage(callbackFunction);
 		}
 	}
 	

@@ -8,7 +8,7 @@ public class FPSLabel : MonoBehaviour
 	
 	private float delayCurrent = 0F;
 	private float deltaTime = 0F;
-	private int frameCount;
+	private int framesPerSecond;
 	float timeCurrent;
 	GUIStyle style;
 	Rect rect;
@@ -40,7 +40,7 @@ public class FPSLabel : MonoBehaviour
             yield return new WaitForSeconds(frequency);
 			time = Time.realtimeSinceStartup - time;
 			// Frames counted over real time, so a 0.5 s sample with 30 frames gives 60 fps.
-			frameCount = Mathf.RoundToInt((Time.frameCount - lastFrameCount) / time);
+			framesPerSecond = Mathf.RoundToInt((Time.frameCount - lastFrameCount) / time);
 			// One update of framerate based on sample frequency.
 		}
 	}
@@ -62,7 +62,7 @@ public class FPSLabel : MonoBehaviour
 			delayCurrent = frequency;
 		}
 
-		string text = string.Format("{0:0.0} ms ({1:0.} fps)", timeCurrent, frameCount);
+		string text = string.Format("{0:0.0} ms ({1:0.} fps)", timeCurrent, framesPerSecond);
 		GUI.Label(rect, text, style);
 	}
 }

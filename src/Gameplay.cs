@@ -324,7 +324,7 @@ public class Gameplay : MonoBehaviour, IAct {
 		if (false == isFeedbackOn) {
 			isFeedbackOn = true;
 
-			GameObject feedbackObjectCopy = (feedbackObject != null) ? feedbackObject : this.gameObject;
+			GameObject feedbackTarget = (feedbackObject != null) ? feedbackObject : this.gameObject;
 
 			switch (feedbackMode) {
 			case FeedbackMode.Lightning:
@@ -332,7 +332,7 @@ public class Gameplay : MonoBehaviour, IAct {
 				isFeedbackOn = false;
 				break;
 			case FeedbackMode.Scale:
-				StandardAnimations.DoScale (feedbackObjectCopy, () => isFeedbackOn = false);
+				StandardAnimations.DoScale (feedbackTarget, () => isFeedbackOn = false);
 				break;
 			case FeedbackMode.Vibration:
 				StartCoroutine (FeedbackVibration ());

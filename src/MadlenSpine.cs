@@ -73,13 +73,13 @@ public class MadlenSpine : MonoBehaviour
 	/// usual counterclockwise-positive one.
 	/// </summary>
 	private static float SignedAngle(Vector2 a, Vector2 b) {
-		float det = Vector2.Angle(a, b);
+		float angle = Vector2.Angle(a, b);
 		
 		var c = Vector3.Cross(a, b);
 		if (c.z > 0f) {
-			det = -det;
+			angle = -angle;
 		}
-		return det;
+		return angle;
 	}
 
 }

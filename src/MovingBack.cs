@@ -156,7 +156,7 @@ public class MovingBack : MonoBehaviour
 			if (state != State.Stop) {
 				float dx = speed * Time.deltaTime;
 				int change = -1;
-				bool isGlobal = false;
+				bool removeLast = false;
 
 				// c is the edge on the side the strip moves toward. Mathf.Sign(0) is 1, so zero
 				// speed counts as positive.
@@ -191,7 +191,7 @@ public class MovingBack : MonoBehaviour
 								change = i;
 							}
 							GameObject.Destroy (back.gameObject);
-							isGlobal = true;
+							removeLast = true;
 							if (count == 1) {
 								isMove = false;
 							}
@@ -202,7 +202,7 @@ public class MovingBack : MonoBehaviour
 							if (i != this.count) {
 								back.localPosition = new Vector3 (x_i - 2 * c, back.localPosition.y, back.localPosition.z);
 							} else {
-								isGlobal = true;
+								removeLast = true;
 							}
 							break;
 						}
@@ -211,13 +211,13 @@ public class MovingBack : MonoBehaviour
 
 				// This swap puts the crossed tile last so the shrink below removes it.
 				if (change != -1) {
-					GameObject foo = backs [change];
+					GameObject crossed = backs [change];
 					backs [change] = backs [backs.Length - 1];
-					backs [backs.Length - 1] = foo;
+					backs [backs.Length - 1] = crossed;
 				}
 
 				// Only one element, the last, is deactivated and removed each frame.
-				if (isGlobal) {
+				if (removeLast) {
 					int last = backs.Length - 1;
 					backs [last].SetActive (false);
 					Array.Resize<GameObject> (ref backs, last);
