@@ -180,8 +180,8 @@ public class BossFight1 : MonoBehaviour, IAct
             Debug.Log("Мадлен кричит. 4 урона, если Фесте не притворяется.");
         }
 
-        // Heal has no upper cap, so 14 + 3 can reach 17, above the starting 20? No: the threshold
-        // of 15 keeps the result at 17 at most, below the bar maximum of 20.
+        // Heal has no upper cap, but the threshold of 15 keeps the result at 17 at most, below
+        // the bar maximum of 20.
         if ((MadlenHealCooldown == 0) && (MadlenHealth < 15) && (MadlenAction))
         {
             MadlenHealth += 3;

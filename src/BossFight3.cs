@@ -206,7 +206,7 @@ public class BossFight3 : MonoBehaviour, IAct
             if (LynRynePowerAttackCooldown == 0)
             {
                 // Removes 80% of Madlen's current health, rounded. Example: 25 gives -20. It
-                // cannot kill on its own unless health is 0 or 1? At 1 it rounds to -1 and kills.
+                // kills only at 1 or 2 health, which round to all of it.
                 ChangeHealth = -Mathf.RoundToInt(MadlenHealth * 0.8f);
 
 
